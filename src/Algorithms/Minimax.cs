@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dots_And_Boxes.Concrete;
+using Dots_And_Boxes.Helpers;
+
+namespace Dots_And_Boxes.Algorithms
+{
+    /// <summary>
+    /// The user maximises Utility and the computer minimises it, matching the sign in
+    /// Board.GetUtility.
+    /// </summary>
+    class Minimax
+    {
+        private const int NegativeInfinity = int.MinValue;
+        private const int PositiveInfinity = int.MaxValue;
+
+        public Board AlphaBeta(Board state, int depth)
+        {
+            // Starts at the minimising level because the computer moves at the root.
+            Board bestState = this.GetMinValue(state, depth, NegativeInfinity, PositiveInfinity);
+
+            return bestState;
+        }
+
+        /// <summary>
+        /// Returns the leaf board that reached the best value, not the child move. AlphaBeta's
+        /// caller therefore reads the last-dated edge of that leaf, which is the root move only at
+        /// depth 1.
+        /// </summary>
+        private Board GetMaxValue(Board state, int depth, double alpha, double beta)
+        {
+            Board bestState = null;
+            List<Board> successors = null;
+
+            // At depth 0 or game end, the board scores itself and is passed back as the result.
+            if (state.IsTerminal() || depth == 0)
+            {
+                state.Utility = state.GetUtility();
+                return state;
+            }
+
+            successors = state.GetSuccessors(PlayerType.User);
+            for (int i = 0; i < successors.Count; i++)
+            {
+                Board maxState = GetMinValue(successors[i], depth - 1, alpha, beta);
+                alpha = Math.Max(alpha, maxState.Utility);
+                if (bestState == null)
+                {
+                    bestState = maxState;
+                }
+                else if (maxState.Utility > bestState.Utility)
+                {
+                    bestState = maxState;
+                }
+                // Cuts off: the minimising level above already has a value no higher than alpha.
+                if (alpha >= beta)
+                {
+                    return bestState;
+                }
+            }
+
+            return bestState;
+        }
+
+        private Board GetMinValue(Board state, int depth, double alpha, double beta)
+        {
+            Board bestState = null;
+            List<Board> successors = null;
+
+            if (state.IsTerminal() || depth == 0)
+            {
+                state.Utility = state.GetUtility();
+                return state;
+            }
+
+            successors = state.GetSuccessors(PlayerType.Computer);
+            for (int i = 0; i < successors.Count; i++)
+            {
+                Board maxState = GetMaxValue(successors[i], depth - 1, alpha, beta);
+                // beta can only shrink. Once alpha >= beta, the remaining successors cannot change
+                // the parent's choice.
+                beta = Math.Min(beta, maxState.Utility);
+                if (bestState == null)
+                {
+                    bestState = maxState;
+                }
+                else if (maxState.Utility < bestState.Utility)
+                {
+                    bestState = maxState;
+                }
+                if (alpha >= beta)
+                {
+                    return bestState;
+                }
+            }
+
+            return bestState;
+        }
+    }
+}
