@@ -1,0 +1,8 @@
+using Dots_And_Boxes.Abstract;
+
+namespace Dots_And_Boxes.Concrete
+{
+    class User : Player
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dots_And_Boxes.Helpers
+{
+    enum PlayerType
+    {
+        None,
+        User,
+        Computer
+    }
+}
