@@ -139,12 +139,11 @@ namespace Dots_And_Boxes.Concrete
 
             if (_turn == PlayerType.Computer)
             {
+                // edge is a clone taken from the search board; the move is made on the live edge.
+                edge = _edges[edge.Location.X][edge.Location.Y];
                 edge.Player = _turn;
                 edge.Background = System.Windows.Media.Brushes.Blue;
                 edge.Date = DateTime.Now;
-                // Writes the owner to the live edge, because edge is a clone taken from the search
-                // board.
-                _edges[edge.Location.X][edge.Location.Y].Player = edge.Player;
 
                 List<Box> boxes = GetBoxes(edge);
                 if (boxes.Count != 0)
@@ -178,10 +177,10 @@ namespace Dots_And_Boxes.Concrete
 
             if (_turn == PlayerType.Computer)
             {
+                edge = _edges[edge.Location.X][edge.Location.Y];
                 edge.Player = _turn;
                 edge.Background = System.Windows.Media.Brushes.Blue;
                 edge.Date = DateTime.Now;
-                _edges[edge.Location.X][edge.Location.Y].Player = edge.Player;
 
                 List<Box> boxes = GetBoxes(edge);
                 if (boxes.Count != 0)
