@@ -286,7 +286,9 @@ namespace Dots_And_Boxes.Concrete
             {
                 Edge edge = state.Edges[i][j].Clone();
                 edge.Player = player;
-                edge.Date = DateTime.Now;
+                // One tick after the board's last edge, so GetLastEdge finds it whatever the
+                // clock's step.
+                edge.Date = currentEdge.Date.AddTicks(1);
                 int userScore = state.UserScore;
                 int computerScore = state.ComputerScore;
 
