@@ -24,9 +24,8 @@ namespace Dots_And_Boxes.Algorithms
         }
 
         /// <summary>
-        /// Returns the leaf board that reached the best value, not the child move. AlphaBeta's
-        /// caller therefore reads the last-dated edge of that leaf, which is the root move only at
-        /// depth 1.
+        /// Returns the successor that reached the best value, carrying that value in its Utility,
+        /// so AlphaBeta's caller reads the root move from its last-dated edge at any depth.
         /// </summary>
         private Board GetMaxValue(Board state, int depth, double alpha, double beta)
         {
@@ -44,14 +43,15 @@ namespace Dots_And_Boxes.Algorithms
             for (int i = 0; i < successors.Count; i++)
             {
                 Board maxState = GetMinValue(successors[i], depth - 1, alpha, beta);
+                successors[i].Utility = maxState.Utility;
                 alpha = Math.Max(alpha, maxState.Utility);
                 if (bestState == null)
                 {
-                    bestState = maxState;
+                    bestState = successors[i];
                 }
                 else if (maxState.Utility > bestState.Utility)
                 {
-                    bestState = maxState;
+                    bestState = successors[i];
                 }
                 // Cuts off: the minimising level above already has a value no higher than alpha.
                 if (alpha >= beta)
@@ -78,16 +78,17 @@ namespace Dots_And_Boxes.Algorithms
             for (int i = 0; i < successors.Count; i++)
             {
                 Board maxState = GetMaxValue(successors[i], depth - 1, alpha, beta);
+                successors[i].Utility = maxState.Utility;
                 // beta can only shrink. Once alpha >= beta, the remaining successors cannot change
                 // the parent's choice.
                 beta = Math.Min(beta, maxState.Utility);
                 if (bestState == null)
                 {
-                    bestState = maxState;
+                    bestState = successors[i];
                 }
                 else if (maxState.Utility < bestState.Utility)
                 {
-                    bestState = maxState;
+                    bestState = successors[i];
                 }
                 if (alpha >= beta)
                 {
