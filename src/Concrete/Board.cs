@@ -341,12 +341,12 @@ namespace Dots_And_Boxes.Concrete
             Board board = this;
             int userScore = board.UserScore;
             int computerScore = board.ComputerScore;
-            int fourLines = GetNumberOfSquares(board.Boxes, 3);
-            int threeLines = GetNumberOfSquares(board.Boxes, 2);
-            int twoLines = GetNumberOfSquares(board.Boxes, 1);
+            int threeSidedBoxes = GetNumberOfSquares(board.Boxes, 3);
+            int twoSidedBoxes = GetNumberOfSquares(board.Boxes, 2);
+            int oneSidedBoxes = GetNumberOfSquares(board.Boxes, 1);
 
             // Example: user 3, computer 1, two 3-sided boxes, no others: 6 - 2 + 1.5 = 5.5.
-            return 2 * userScore - 2 * computerScore + 0.75 * fourLines - 0.50 * threeLines + 0.25 * twoLines;
+            return 2 * userScore - 2 * computerScore + 0.75 * threeSidedBoxes - 0.50 * twoSidedBoxes + 0.25 * oneSidedBoxes;
         }
 
         private int GetNumberOfSquares(Box[,] boxes, int numberOfLines)
@@ -389,7 +389,7 @@ namespace Dots_And_Boxes.Concrete
         /// </summary>
         public bool IsLastPlay()
         {
-            int count = CountSelectedBoxes();
+            int count = CountUnselectedBoxes();
             if (count == 1)
             {
                 Box box = GetFirstUnselectedBox();
@@ -402,10 +402,7 @@ namespace Dots_And_Boxes.Concrete
             return false;
         }
 
-        /// <summary>
-        /// Counts the boxes still unowned, despite the name.
-        /// </summary>
-        private int CountSelectedBoxes()
+        private int CountUnselectedBoxes()
         {
             int count = 0;
             for (int i = 0; i < 8; i++)
