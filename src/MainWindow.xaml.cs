@@ -325,7 +325,6 @@ namespace Dots_And_Boxes
 
         private void boxButton_Click(object sender, RoutedEventArgs e)
         {
-            Box box = (Box)sender;
         }
         #endregion
 

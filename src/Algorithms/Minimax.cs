@@ -18,9 +18,7 @@ namespace Dots_And_Boxes.Algorithms
         public Board AlphaBeta(Board state, int depth)
         {
             // Starts at the minimising level because the computer moves at the root.
-            Board bestState = this.GetMinValue(state, depth, NegativeInfinity, PositiveInfinity);
-
-            return bestState;
+            return this.GetMinValue(state, depth, NegativeInfinity, PositiveInfinity);
         }
 
         /// <summary>

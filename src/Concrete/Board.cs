@@ -223,7 +223,7 @@ namespace Dots_And_Boxes.Concrete
         {
             // Box ownership and scoring happen only on the fourth side, so each box is scored
             // once.
-            if (box.NumberOfEdges == 4)
+            if (box.NumberOfEdges == FullSquare)
             {
                 box.IsEnabled = true;
                 switch (turn)
@@ -338,12 +338,11 @@ namespace Dots_And_Boxes.Concrete
         /// </summary>
         public double GetUtility()
         {
-            Board board = this;
-            int userScore = board.UserScore;
-            int computerScore = board.ComputerScore;
-            int threeSidedBoxes = GetNumberOfSquares(board.Boxes, 3);
-            int twoSidedBoxes = GetNumberOfSquares(board.Boxes, 2);
-            int oneSidedBoxes = GetNumberOfSquares(board.Boxes, 1);
+            int userScore = this.UserScore;
+            int computerScore = this.ComputerScore;
+            int threeSidedBoxes = GetNumberOfSquares(this.Boxes, 3);
+            int twoSidedBoxes = GetNumberOfSquares(this.Boxes, 2);
+            int oneSidedBoxes = GetNumberOfSquares(this.Boxes, 1);
 
             // Example: user 3, computer 1, two 3-sided boxes, no others: 6 - 2 + 1.5 = 5.5.
             return 2 * userScore - 2 * computerScore + 0.75 * threeSidedBoxes - 0.50 * twoSidedBoxes + 0.25 * oneSidedBoxes;
@@ -441,8 +440,7 @@ namespace Dots_And_Boxes.Concrete
         /// </summary>
         public Edge GetLastEdge(Edge[][] currentEdges)
         {
-            Edge edge = null;
-            edge = currentEdges[0][0];
+            Edge edge = currentEdges[0][0];
 
             for (int i = 0; i < 17; i += 2)
             {
